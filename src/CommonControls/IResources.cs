@@ -1,0 +1,7 @@
+namespace CommonControls
+{
+    public interface IResources
+    {
+        string GetLocalizedValue(string key);
+    }
+}
