@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using CommonControls;
@@ -26,15 +27,15 @@ namespace AudioMaker.Tests
         {
             using (var messageBox = new MessageBoxYesNo { MessageText = "Replace it?", WindowTitle = "Read&Write" })
             {
-                messageBox.Shown += (sender, e) => Buttons(messageBox).Single(b => b.Text == button).PerformClick();
+                messageBox.Shown += (sender, e) => AllControls(messageBox).OfType<Button>().Single(b => b.Text == button).PerformClick();
 
                 Assert.Equal(answer, ((Form)messageBox).ShowDialog());
             }
         }
 
-        private static System.Collections.Generic.IEnumerable<Button> Buttons(Control control)
+        private static IEnumerable<Control> AllControls(Control control)
         {
-            return control.Controls.Cast<Control>().SelectMany(child => Buttons(child).Concat(child is Button b ? new[] { b } : new Button[0]));
+            return control.Controls.Cast<Control>().SelectMany(child => AllControls(child).Prepend(child));
         }
     }
 }
