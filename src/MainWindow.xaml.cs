@@ -42,13 +42,13 @@ namespace AudioMaker
                 {
                     AudioMakerViewModel vm = (AudioMakerViewModel)this.DataContext;
                     var text = e.SourceDataObject.GetData(DataFormats.UnicodeText) as String;
-                    // The default paste is cancelled and the text is inserted at the caret through
-                    // AudioText instead, so the file name and size checks run once for the whole
-                    // paste.
+                    // The default paste is cancelled and the text replaces the selection (or is
+                    // inserted at the caret) through AudioText instead, so the file name and size
+                    // checks run once for the whole paste.
                     e.CancelCommand();
-                    vm.AudioText = txtAudiotext.Text.Insert(txtAudiotext.CaretIndex, text);
-                    viewModel.IsProgressBarVisible = false;
+                    vm.AudioText = txtAudiotext.Text.Remove(txtAudiotext.SelectionStart, txtAudiotext.SelectionLength).Insert(txtAudiotext.SelectionStart, text);
                 }
+                viewModel.IsProgressBarVisible = false;
             }
             catch (Exception)
             {
