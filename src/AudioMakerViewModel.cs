@@ -420,10 +420,9 @@ namespace AudioMaker
             {
                 return;
             }
-            var tempTTS = this.TempWavFile;
             // The preview file is replayed only when the text is unchanged since it was made.
             // Otherwise the flag is reset before synthesis starts.
-            if (AudioTextEdited == false && File.Exists(tempTTS))
+            if (AudioTextEdited == false && File.Exists(TempWavFile))
             {
                 PlayVisible = false;
                 PlayMediaFile();
@@ -469,7 +468,7 @@ namespace AudioMaker
                 messageBox.MessageText = $"{outputFilePath} already exists. Would you like to replace it?";
                 messageBox.WindowTitle = "Read&Write";
 
-                if (((System.Windows.Forms.Form)messageBox).ShowDialog() == System.Windows.Forms.DialogResult.Yes)
+                if (messageBox.ShowDialog() == System.Windows.Forms.DialogResult.Yes)
                 {
                     // Delete the file
                     try
@@ -481,7 +480,7 @@ namespace AudioMaker
                         var messagebox = new MessageBoxYesNo();
                         messagebox.MessageText = resources.GetLocalizedValue("AudioMakerReplaceFile");
                         messagebox.WindowTitle = "Read&Write";
-                        ((System.Windows.Forms.Form)messagebox).ShowDialog();
+                        messagebox.ShowDialog();
                         IsProgressBarVisible = false;
                         return false;
                     }

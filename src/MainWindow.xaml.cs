@@ -40,13 +40,12 @@ namespace AudioMaker
             {
                 if (e.SourceDataObject.GetDataPresent(DataFormats.UnicodeText, true))
                 {
-                    AudioMakerViewModel vm = (AudioMakerViewModel)this.DataContext;
                     var text = e.SourceDataObject.GetData(DataFormats.UnicodeText) as String;
                     // The default paste is cancelled and the text replaces the selection (or is
                     // inserted at the caret) through AudioText instead, so the file name and size
                     // checks run once for the whole paste.
                     e.CancelCommand();
-                    vm.AudioText = txtAudiotext.Text.Remove(txtAudiotext.SelectionStart, txtAudiotext.SelectionLength).Insert(txtAudiotext.SelectionStart, text);
+                    viewModel.AudioText = txtAudiotext.Text.Remove(txtAudiotext.SelectionStart, txtAudiotext.SelectionLength).Insert(txtAudiotext.SelectionStart, text);
                 }
                 viewModel.IsProgressBarVisible = false;
             }
@@ -183,11 +182,11 @@ namespace AudioMaker
                 // "/select," makes Explorer open the folder with the file highlighted.
                 if (viewModel.DestinationFile.EndsWith("\\"))
                 {
-                    Process.Start("explorer.exe", string.Format("/select,\"{0}\"", viewModel.DestinationFile.Replace('/', '\\').ToString() + viewModel.DestinationFileName + ".mp3"));
+                    Process.Start("explorer.exe", string.Format("/select,\"{0}\"", viewModel.DestinationFile.Replace('/', '\\') + viewModel.DestinationFileName + ".mp3"));
                 }
                 else
                 {
-                    Process.Start("explorer.exe", string.Format("/select,\"{0}\"", viewModel.DestinationFile.Replace('/', '\\').ToString() + "\\" + viewModel.DestinationFileName + ".mp3"));
+                    Process.Start("explorer.exe", string.Format("/select,\"{0}\"", viewModel.DestinationFile.Replace('/', '\\') + "\\" + viewModel.DestinationFileName + ".mp3"));
                 }
             }
         }
