@@ -340,15 +340,15 @@ namespace AudioMaker
             // Suggests up to four words from the first fifteen whitespace-separated tokens. Tokens
             // left empty after stripping don't count, so "Hello (world) :: this is a test" gives
             // "Hello world this is". If nothing remains, "Audio Maker File" is used.
-            var filename = AudioText.Split().Take(15);
+            var words = AudioText.Split().Take(15);
             var sb = new StringBuilder();
 
             var i = 0;
-            foreach (var word in filename)
+            foreach (var word in words)
             {
                 if (i == 4)
                     break;
-                var result = IsTextAllowed(word);
+                var result = RemoveDisallowedCharacters(word);
                 if (!string.IsNullOrEmpty(result))
                 {
                     sb.Append(result + " ");
@@ -374,7 +374,7 @@ namespace AudioMaker
             }
         }
         
-        private string IsTextAllowed(string text)
+        private string RemoveDisallowedCharacters(string text)
         {
             // Removes each listed character from a word, so "why?" becomes "why".
             Regex regex = new Regex("[*\\\\/^<>()|:?\"]"); // regex that matches disallowed text
@@ -492,13 +492,13 @@ namespace AudioMaker
                 }
             }
 
-            var _conversion = new Conversion();
+            var conversion = new Conversion();
 
             // Conversion runs off the UI thread so the indeterminate progress bar keeps animating.
             // The await resumes on the UI thread, where the bound properties below are set.
             await Task.Run(() =>
             {
-                return _conversion.CreateMP3(AudioText, outputFilePath, applicationSettings);
+                return conversion.CreateMP3(AudioText, outputFilePath, applicationSettings);
             });
 
             IsProgressBarVisible = false;
@@ -521,13 +521,13 @@ namespace AudioMaker
                 return false;
             }
 
-            var _conversion = new Conversion();
+            var conversion = new Conversion();
 
             // Like the MP3 conversion, this runs off the UI thread. The playback below reads
             // TempWavFile afterwards.
             await Task.Run(() =>
             {
-                return _conversion.CreateWAV(AudioText, applicationSettings);
+                return conversion.CreateWAV(AudioText, applicationSettings);
             });
             // Hides Play and shows Stop before playback; AudioMediaPlayer_MediaFinished switches
             // them back.

@@ -133,7 +133,7 @@ namespace AudioMaker
         /// True only when every character of the input is one of the listed ones; mixed input such
         /// as "a:" is not matched.
         /// </summary>
-        private bool IsTextAllowed(string text)
+        private bool IsTextDisallowed(string text)
         {
             Regex regex = new Regex("^[\\\\/*^<>()|:?\"]+$"); //regex that matches disallowed text
             return regex.IsMatch(text);
@@ -142,7 +142,7 @@ namespace AudioMaker
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             // Handling the event drops the typed characters from the file name box.
-            e.Handled = IsTextAllowed(e.Text);
+            e.Handled = IsTextDisallowed(e.Text);
         }
         private void TextBox_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
